@@ -246,6 +246,10 @@ namespace Coco
 		{
 		}
 
+		public void OnStartupComplete (ref Array custom)
+		{
+		}
+
         /// <summary>
         /// Access to DTE2 NameSpace (root object of DEVENV)
         /// </summary>
