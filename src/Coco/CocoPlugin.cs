@@ -45,6 +45,16 @@ namespace Coco
 			_visualStudio = (DTE2) application;
 			_cocoAddin = (EnvDTE.AddIn) addInInst;
 			_errorList = new ErrorList ();
+
+			Events2 events = (Events2) _visualStudio.Events;
+			_docEvents = events.get_DocumentEvents (null);
+			_docEvents.DocumentSaved += DocumentSaved;
+			_projectEvents = events.ProjectItemsEvents;
+			_projectEvents.ItemAdded += ItemAdded;
+			_projectEvents.ItemRemoved += ItemRemoved;
+			_solutionEvents = events.SolutionEvents;
+			_solutionEvents.BeforeClosing += BeforeClosingSolution;
+			_solutionEvents.ProjectRemoved += ProjectRemoved;
 		}
 
 		#endregion
@@ -236,6 +246,11 @@ namespace Coco
 
 		public void OnDisconnection (ext_DisconnectMode disconnectMode, ref Array custom)
 		{
+			_docEvents.DocumentSaved -= DocumentSaved;
+			_projectEvents.ItemAdded -= ItemAdded;
+			_projectEvents.ItemRemoved -= ItemRemoved;
+			_solutionEvents.BeforeClosing -= BeforeClosingSolution;
+			_solutionEvents.ProjectRemoved -= ProjectRemoved;
 		}
 
 		public void OnAddInsUpdate (ref Array custom)

@@ -1,0 +1,6 @@
+namespace Calc.Parsing
+{
+	public partial class Parser
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace Calc.Scanning
+{
+	public partial class Scanner
+	{
+	}
+}
