@@ -99,6 +99,7 @@ public class PluginTests : IDisposable
 		studio.Run ("removeproject", null);
 		Assert.Empty (Messages ());
 		studio.Run ("save", "Calc.atg");
+		Assert.NotEmpty (Messages ());
 		studio.Run ("close", null);
 		Assert.Empty (Messages ());
 	}
