@@ -64,8 +64,11 @@ public class PluginTests : IDisposable
 	{
 		File.Delete (InFolder ("Parser.cs"));
 		Start ().Run ("save", "Calc.atg");
+		Assert.Equal ("Warning Calc.atg 9 0 Unused cannot be reached", Messages ().Single ());
+		File.Delete (InFolder ("Calc.atg"));
+		studio.Run ("save", "Calc.atg");
 		studio.Run ("save", "Scanner.cs");
-		Assert.Equal (new[] { $"Error Calc.atg 0 0 Could not find file '{InFolder ("Parser.cs")}'." }, Messages ());
+		Assert.Equal (new[] { $"Error Calc.atg 0 0 Could not find file '{InFolder ("Calc.atg")}'." }, Messages ());
 	}
 
 	[Fact]
@@ -95,7 +98,7 @@ public class PluginTests : IDisposable
 		Start ().Run ("save", "Calc.atg");
 		studio.Run ("save", "sub/Calc.atg");
 		studio.Run ("remove", "Calc.atg");
-		Assert.StartsWith ("Error sub/Calc.atg 0 0 ", Messages ().Single ());
+		Assert.StartsWith ("Warning sub/Calc.atg 9 0 ", Messages ().Single ());
 		studio.Run ("removeproject", null);
 		Assert.Empty (Messages ());
 		studio.Run ("save", "Calc.atg");

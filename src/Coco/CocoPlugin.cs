@@ -231,6 +231,9 @@ namespace Coco
 		/// <returns>the namespace of the file</returns>
 		private String GetNamespace (String file)
 		{
+			if (!System.IO.File.Exists (file))
+				return null;
+
 			foreach (string l in System.IO.File.ReadAllLines (file))
 			{
 				String line = l.Trim ();
