@@ -177,7 +177,10 @@ namespace Coco
 			
 			if (item.Name.ToLower ().EndsWith (".atg")) 
 			{
-				RunCoco (item.get_FileNames (1));
+				foreach (at.quaralio.cyveto.Coco.Error problem in RunCoco (item.get_FileNames (1)))
+				{
+					_errorList.AddError (item.ContainingProject, item, problem.Message, problem is Warning ? TaskErrorCategory.Warning : TaskErrorCategory.Error, problem.Line, problem.Column);
+				}
 			}
 		}
 
