@@ -205,13 +205,13 @@ namespace Coco
 			parser.tab.srcName = atgFile;
 
 			// setup NameSpaces
-			string ns = GetNamespace (System.IO.Path.Combine (path, "Parser.cs"));
-			string namespac = GetNamespace (System.IO.Path.Combine (path, "Scanner.cs"));
-			if (ns != null)
-				parser.tab.nsName = ns;
+			string parserNamespace = GetNamespace (System.IO.Path.Combine (path, "Parser.cs"));
+			string scannerNamespace = GetNamespace (System.IO.Path.Combine (path, "Scanner.cs"));
+			if (parserNamespace != null)
+				parser.tab.nsName = parserNamespace;
 
-			if (namespac != null)
-				parser.dfa.nsName = namespac;
+			if (scannerNamespace != null)
+				parser.dfa.nsName = scannerNamespace;
 
 			parser.tab.outDir = path;
 
