@@ -79,13 +79,13 @@ namespace Coco
 			String atgFile = System.IO.Path.Combine (doc.Path, doc.Name);
             // Only generated files in the grammar's directory are closed, and unsaved edits in
             // them are discarded.
-            foreach (Document parsers in _visualStudio.Documents)
+            foreach (Document openDocument in _visualStudio.Documents)
             {
-                if (parsers.Path.ToLower() == doc.Path.ToLower())
+                if (openDocument.Path.ToLower() == doc.Path.ToLower())
                 {
-                    if (parsers.Name.ToLower() == "parser.generated.cs" || parsers.Name.ToLower() == "scanner.generated.cs")
+                    if (openDocument.Name.ToLower() == "parser.generated.cs" || openDocument.Name.ToLower() == "scanner.generated.cs")
                     {
-                        parsers.Close(vsSaveChanges.vsSaveChangesNo);
+                        openDocument.Close(vsSaveChanges.vsSaveChangesNo);
                     }
                 }
             }
